@@ -2,6 +2,8 @@
  * Contracts for the licence gate: ILicenseService reports validity and revocation and imports or
  * removes a licence, while IRevocationService checks licence IDs and refreshes asynchronously.
  */
+using System.IO;
+
 namespace MPS3Studio.Security;
 
 public interface ILicenseService
