@@ -85,7 +85,7 @@ namespace MPS3Studio.Definitions
                 Def(12, "Distance To Empty", 37, 1, Opts("Not available", 0, "Available", 1)),
                 Def(13, "Average Fuel Consumption", 38, 1, Opts("Not available", 0, "Available", 1)),
                 Def(14, "Instant Fuel Consumption", 39, 1, Opts("Not available", 0, "Available", 1)),
-                Def(15, "Trip Automatic Reset IG Off", 35, 1, Opts("Not available", 0, "Available", 1)),
+                Def(15, "Trip Automatic Reset IG Off", 40, 1, Opts("Not available", 0, "Available", 1)),
             });
 
             // Entry 16 starts at bit 44 with width 2, so it covers bits 44 and 45 and can hold 0

@@ -294,17 +294,15 @@ internal sealed class RevocationService : IRevocationService, IDisposable
                 {
                     return false;
                 }
-            }
 
-            // The disk write comes before the memory update, so memory never holds a list whose
-            // bytes are not in the cache.
-            if (!TryWriteCacheAtomically(body))
-            {
-                return false;
-            }
+                // The disk write comes before the memory update, so memory never holds a list
+                // whose bytes are not in the cache; doing both under the lock that checked the
+                // version keeps a concurrent older list from overwriting a newer one.
+                if (!TryWriteCacheAtomically(body))
+                {
+                    return false;
+                }
 
-            lock (_sync)
-            {
                 // The set is replaced, not merged, so licences dropped from the new list stop
                 // being reported as revoked.
                 _revoked.Clear();

@@ -80,8 +80,15 @@ public sealed class CodingFileTests : IDisposable
         Assert.Equal("BEEF", svc.ReadCrc());
         var defs = TableFor(svc);
         Assert.Equal(tableSize, defs.Count);
+        var used = BigInteger.Zero;
         foreach (var def in defs)
+        {
+            // No two definitions share a bit, so setting one never changes another.
+            var mask = ((BigInteger.One << def.BitLength) - 1) << def.BitOffset;
+            Assert.True((used & mask).IsZero, $"{def.Index} {def.Name}");
+            used |= mask;
             Assert.Equal(Expected(Data, def.BitOffset, def.BitLength), svc.ReadFieldFromBlock1(def.BitOffset, def.BitLength));
+        }
     }
 
     [Fact]

@@ -545,10 +545,19 @@ public partial class CodingView : UserControl
 
             // The ID shown in IdText, not the VIN, selects the parameter table.
             var ecuId = tid?.Text ?? string.Empty;
-            // When resolution fails, the file is already loaded in the service, but the rows,
-            // title and baseline are left as they were.
+            // When resolution fails, the file is already loaded in the service, so the old
+            // file's rows, title and table are dropped and the strip shows the new file.
             if (!TryResolveKonDefs(ecuId, out var defs, out var _))
             {
+                _rows.Clear();
+                _lastTable = 0;
+                if (title != null)
+                {
+                    title.Text = string.Empty;
+                }
+
+                _baselineBlock1 = _svc.GetDecodedBlock(1);
+                UpdateBlockBars();
                 MessageBox.Show(T("Данного блока нет в базе", "This ECU is not in the database"),
                     T("Сообщение", "Message"), MessageBoxButton.OK, MessageBoxImage.Information);
                 return;
