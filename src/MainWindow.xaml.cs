@@ -82,13 +82,13 @@ public partial class MainWindow : Window
         string ownerPrefix   = FindResource("Lic_Info_Owner")     as string ?? "Владелец";
         string numberPrefix  = FindResource("Lic_Info_Number")    as string ?? "Номер лицензии";
         string typePrefix    = FindResource("Lic_Info_Type")      as string ?? "Тип";
-        string isPerpetuall   = info.IsPerpetual ? FindResource("Lic_Info_Perpetual") as string ?? "бессрочная"
+        string typeText      = info.IsPerpetual ? FindResource("Lic_Info_Perpetual") as string ?? "бессрочная"
                                         : FindResource("Lic_Info_Temporary")  as string ?? "временная";
 
         // Owner, licence number, type and version are joined by "   |   " with the version last;
         // the type text depends on IsPerpetual.
         LicenseStatusText.Text =
-            $"{ownerPrefix}: {info.Customer}   |   {numberPrefix}: {info.LicenseId}   |   {typePrefix}: {isPerpetuall}   |   {versionText}";
+            $"{ownerPrefix}: {info.Customer}   |   {numberPrefix}: {info.LicenseId}   |   {typePrefix}: {typeText}   |   {versionText}";
 
         // Вернуть стиль по умолчанию (убираем красное оформление dev-режима)
         LicenseStatusText.ClearValue(System.Windows.Controls.TextBlock.ForegroundProperty);
