@@ -9,6 +9,7 @@
  */
 using System.IO;
 using System.Text;
+using MPS3Studio.Definitions;
 using MPS3Studio.Helpers;
 
 namespace MPS3Studio.Services
@@ -92,9 +93,9 @@ namespace MPS3Studio.Services
             var timestamp = DateTime.Now.ToString("yyyyMMddHHmm");
             // The timestamp goes at byte 83 with a BOM and byte 80 without. The write is skipped
             // when the buffer is too short to hold all twelve characters.
-            var offset = 83 + _layout.HeaderShift;
-            if (Buffer.Length >= offset + 12)
-                Array.Copy(Encoding.ASCII.GetBytes(timestamp), 0, Buffer, offset, 12);
+            var offset = KonOffsets.SAVE_TIME_OFFSET + _layout.HeaderShift;
+            if (Buffer.Length >= offset + KonOffsets.SAVE_TIME_LENGTH)
+                Array.Copy(Encoding.ASCII.GetBytes(timestamp), 0, Buffer, offset, KonOffsets.SAVE_TIME_LENGTH);
         }
 
 
@@ -122,10 +123,10 @@ namespace MPS3Studio.Services
 
         public string ReadVin()
         {
-            var start = 5 + _layout.HeaderShift;
+            var start = KonOffsets.VIN_OFFSET + _layout.HeaderShift;
             // Reads up to 17 ASCII characters, fewer when the buffer ends sooner, and drops
             // trailing NUL padding. An empty buffer gives an empty string.
-            var available = Math.Max(0, Math.Min(17, Buffer.Length - start));
+            var available = Math.Max(0, Math.Min(KonOffsets.VIN_LENGTH, Buffer.Length - start));
             if (available <= 0)
                 return string.Empty;
             return Encoding.ASCII.GetString(Buffer, start, available).TrimEnd('\0');
@@ -135,8 +136,8 @@ namespace MPS3Studio.Services
         {
             // Reads up to 8 characters at byte 165 with a BOM or 162 without, with the same
             // shortening and NUL trimming as ReadVin.
-            var start = 165 + _layout.HeaderShift;
-            var available = Math.Max(0, Math.Min(8, Buffer.Length - start));
+            var start = KonOffsets.ECU_ID_OFFSET + _layout.HeaderShift;
+            var available = Math.Max(0, Math.Min(KonOffsets.ECU_ID_LENGTH, Buffer.Length - start));
             if (available <= 0)
                 return string.Empty;
             return Encoding.ASCII.GetString(Buffer, start, available).TrimEnd('\0');
@@ -144,7 +145,7 @@ namespace MPS3Studio.Services
 
         public string ReadCrc()
         {
-            var crcLength = Math.Max(0, Math.Min(4, Buffer.Length - _layout.CrcOffset));
+            var crcLength = Math.Max(0, Math.Min(CrcTextLength, Buffer.Length - _layout.CrcOffset));
             if (crcLength <= 0)
                 return string.Empty;
             // Trailing NULs, spaces and line breaks are removed and the text is uppercased, so it
@@ -162,7 +163,7 @@ namespace MPS3Studio.Services
             // Formats as four uppercase hex digits, for example 0x1A2B becomes "1A2B", and
             // overwrites the four-character field in place.
             var text = crc.ToString("X4");
-            Encoding.ASCII.GetBytes(text, Buffer.AsSpan(_layout.CrcOffset, 4));
+            Encoding.ASCII.GetBytes(text, Buffer.AsSpan(_layout.CrcOffset, CrcTextLength));
         }
 
         public ReadOnlyMemory<byte> GetHexWindow(int start, int length)
