@@ -12,8 +12,8 @@ namespace MPS3Studio.Models;
 public class ParameterRow : INotifyPropertyChanged
 {
     public event PropertyChangedEventHandler? PropertyChanged;
-    private void OnChanged([CallerMemberName] string? p = null) =>
-        PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(p));
+    private void OnChanged([CallerMemberName] string? propertyName = null) =>
+        PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
 
     public int  Index     { get; init; }
     public int  BitOffset { get; init; }

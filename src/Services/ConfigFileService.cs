@@ -199,10 +199,10 @@ namespace MPS3Studio.Services
         /// </summary>
         private static byte NibbleToAsciiUpper(int n) => (byte)(n < 10 ? '0' + n : 'A' + (n - 10));
 
-        private static void ByteToHexPair(byte value, Span<byte> dest2)
+        private static void ByteToHexPair(byte value, Span<byte> destination)
         {
-            dest2[0] = NibbleToAsciiUpper((value >> 4) & 0x0F);
-            dest2[1] = NibbleToAsciiUpper(value & 0x0F);
+            destination[0] = NibbleToAsciiUpper((value >> 4) & 0x0F);
+            destination[1] = NibbleToAsciiUpper(value & 0x0F);
         }
 
         private byte[] DecodeAsciiBlock(int blockOffset, int blockAsciiLength)
