@@ -237,12 +237,12 @@ public partial class CodingView : UserControl
         }
 
         // Кириллица С (U+0421) → латинская C: частая опечатка в VIN
-        var vin = new string(ecuId.Select(ch => ch == '\u0421' ? 'C' : ch).ToArray()).ToUpperInvariant();
+        var normalizedId = new string(ecuId.Select(ch => ch == '\u0421' ? 'C' : ch).ToArray()).ToUpperInvariant();
         // A file whose service title is "Custom Coding" accepts only the cuf table, so a value
         // starting with "1" is rejected here instead of falling through to kon_engine.
         if (string.Equals(_svc.TableTitle, "Custom Coding", StringComparison.OrdinalIgnoreCase))
         {
-            if (vin.StartsWith("8"))
+            if (normalizedId.StartsWith("8"))
             {
                 defs = _defsCuf;
                 _lastTable = 2;
@@ -255,7 +255,7 @@ public partial class CodingView : UserControl
 
         // Example: "1ab23" becomes "1AB23", misses the "8" test, and resolves to kon_engine as
         // table 3.
-        if (vin.StartsWith("8"))
+        if (normalizedId.StartsWith("8"))
         {
             defs = _defsKon;
             _lastTable = 1;
@@ -263,7 +263,7 @@ public partial class CodingView : UserControl
             return true;
         }
 
-        if (vin.StartsWith("1"))
+        if (normalizedId.StartsWith("1"))
         {
             defs = _defsKonEngine;
             _lastTable = 3;
@@ -525,7 +525,7 @@ public partial class CodingView : UserControl
         {
             _svc.Load(dlg.FileName);
             var vin = FindName("VinText") as TextBlock;
-            var tid = FindName("IdText") as TextBlock;
+            var id = FindName("IdText") as TextBlock;
             var crc = FindName("CrcText") as TextBlock;
             var title = FindName("TableTitleText") as TextBlock;
             if (vin != null)
@@ -533,9 +533,9 @@ public partial class CodingView : UserControl
                 vin.Text = _svc.ReadVin();
             }
 
-            if (tid != null)
+            if (id != null)
             {
-                tid.Text = _svc.ReadId();
+                id.Text = _svc.ReadId();
             }
 
             if (crc != null)
@@ -544,7 +544,7 @@ public partial class CodingView : UserControl
             }
 
             // The ID shown in IdText, not the VIN, selects the parameter table.
-            var ecuId = tid?.Text ?? string.Empty;
+            var ecuId = id?.Text ?? string.Empty;
             // When resolution fails, the file is already loaded in the service, so the old
             // file's rows, title and table are dropped and the strip shows the new file.
             if (!TryResolveKonDefs(ecuId, out var defs, out var _))
